@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "DUUNARI/HighScore")]
+public class HighScore : ScriptableObject
+{
+    public int playerHighScore;
+}
