@@ -99,8 +99,7 @@ public class GameController : MonoBehaviour
 
         while (true)
         {
-            Lamp randomLamp = null;
-            randomLamp = lampEventSystem.GetRandomLamp();
+            Lamp randomLamp = lampEventSystem.GetRandomLamp();
 
             if (randomLamp != null)
             {

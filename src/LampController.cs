@@ -23,8 +23,7 @@ public class LampController : MonoBehaviour
         {
             Debug.Log("Cooldown below zero");
 
-            Lamp randomLamp = null;
-            randomLamp = lampEventSystem.GetRandomLamp();
+            Lamp randomLamp = lampEventSystem.GetRandomLamp();
 
             if(randomLamp != null)
             {
