@@ -144,7 +144,6 @@ public class GameController : MonoBehaviour
     {
         Debug.Log("Delta time" + Time.deltaTime.ToString());
         Debug.Log("Time since" + Time.timeSinceLevelLoad.ToString());
-        int difficultyScore = (int)(Time.timeSinceLevelLoad);
         LRoutineCooldownTime -= Time.deltaTime * 0.1f;
         m_musicPlayer.SpeedUp(Time.deltaTime * 0.01f);
     }
