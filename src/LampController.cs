@@ -18,7 +18,7 @@ public class LampController : MonoBehaviour
 
     System.Collections.IEnumerator Runner() 
     {
-        yield return new WaitForSeconds(1.0f);
+        yield return new WaitForSeconds(waitTime);
         while (true) 
         {
             Debug.Log("Cooldown below zero");
